@@ -134,24 +134,27 @@ namespace Host
 
         /// <summary>
         /// Comes up from 3 units away, so that what the player aimed at before is let go, and stands
-        /// 1.5 units in front of the object, on the side the player comes from, facing it.
+        /// 1.5 units in front of the object (along its forward axis, on the player's side), facing it.
         /// </summary>
         static void GoTo(string name)
         {
-            Vector3 target = Find(name).transform.position;
+            Transform target = Find(name).transform;
             var player = ThePlayer();
-            Vector3 away = player.transform.position - target;
+            Vector3 away = target.forward;
             away.y = 0f;
-            away = away.magnitude < 0.01f ? -player.transform.forward : away.normalized;
+            away = away.normalized;
+            if (Vector3.Dot(away, player.transform.position - target.position) < 0f) away = -away;
             player.transform.rotation = Quaternion.LookRotation(-away);
             player.Camera.localRotation = Quaternion.identity;
             foreach (float distance in new[] { 3f, 1.5f })
             {
-                Vector3 stand = target + away * distance;
-                player.transform.position = new Vector3(stand.x, target.y - Scenes.EyeHeight, stand.z);
+                Vector3 stand = target.position + away * distance;
+                player.transform.position = new Vector3(stand.x, target.position.y - Scenes.EyeHeight, stand.z);
                 Wait(0.3f);
             }
         }
+
+        static float Angle(float degrees) => degrees > 180f ? degrees - 360f : degrees + 0f;
 
         /// <summary>The screen: scene, active buttons, texts, images, sounds playing and the player.</summary>
         public static string Show()
@@ -177,7 +180,7 @@ namespace Host
             {
                 Vector3 p = player.transform.position;
                 screen.WriteLine(FormattableString.Invariant(
-                    $"player: position ({p.x:F2}, {p.y:F2}, {p.z:F2}) yaw {player.transform.eulerAngles.y:F1} health {player.healthPoints}"));
+                    $"player: position ({p.x:F2}, {p.y:F2}, {p.z:F2}) yaw {Angle(player.transform.eulerAngles.y):F1} pitch {Angle(player.Camera.localRotation.eulerAngles.x):F1} health {player.healthPoints}"));
             }
             return screen.ToString();
         }

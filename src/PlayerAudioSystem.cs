@@ -227,8 +227,7 @@ public class PlayerAudioSystem : MonoBehaviour
 
 		// The point is offset backward along local z by DistancePlayBehindPlayerSounds and then
 		// moved into world space.
-		Vector3 clipPosition = transform.TransformPoint(new Vector3(transform.localPosition.x,
-			transform.localPosition.y, transform.localPosition.z - DistancePlayBehindPlayerSounds));
+		Vector3 clipPosition = transform.TransformPoint(new Vector3(0f, 0f, -DistancePlayBehindPlayerSounds));
 			
 		if(clip != null)
 		{

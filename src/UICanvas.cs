@@ -372,9 +372,6 @@ public class UICanvas : MonoBehaviour
             yield return null;
         }
 
-        // This clears the flag after every message, even inside a queue. ShowMessages then starts
-        // the new queue without stopping the old one.
-        isMessageShowing = false;
         Message.text = string.Empty;
     }
     #endregion
