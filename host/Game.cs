@@ -33,8 +33,8 @@ namespace Host
         /// <summary>Starts the game afresh at a scene on a platform.</summary>
         public static void Start(string scene = "boot", RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
-            Time.Reset();
             InterstitialAd.OnScreen?.Close();
+            Time.Reset();
             Ended = false;
             Application.platform = platform;
             SceneManager.Build(scene);
@@ -84,7 +84,14 @@ namespace Host
         {
             var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name)
                 ?? throw new ArgumentException($"no active button {name}");
-            button.onClick.Invoke();
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError($"Exception in the click of {name}: {e}");
+            }
         }
 
         static void Keys(string names, float seconds)

@@ -1,10 +1,8 @@
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -88,11 +86,13 @@ namespace Tests
             StartMenu();
             Assert.Equal(new[] { "button-click", "piano_sad_theme" }, Click("Credits"));
             Game.Wait(1f);
-            float y = Obj("EnTitles").GetComponent<RectTransform>().anchoredPosition3D.y;
-            Assert.InRange(y, -450f, -440f);
+            var titles = Obj("EnTitles").GetComponent<RectTransform>();
+            Assert.InRange(titles.anchoredPosition3D.y, -450f, -440f);
 
             Assert.Equal(new[] { "button-click", "menu_theme" }, Click("Back"));
             Assert.True(Active("NewGame"));
+            Assert.False(titles.gameObject.activeSelf);
+            Assert.Equal(-545f, titles.anchoredPosition3D.y);
             Run("click Credits");
             Game.Wait(30.5f);
             Assert.True(Active("EnTitles"));

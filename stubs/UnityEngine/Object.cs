@@ -113,8 +113,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -222,8 +220,6 @@ namespace UnityEngine
             get { return gameObject.name; }
             set { gameObject.name = value; }
         }
-
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string value) => gameObject.CompareTag(value);
 

@@ -34,7 +34,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public struct LayerMask
@@ -75,7 +74,7 @@ namespace UnityEngine
                 if (Slabs(o, d, box.size / 2f, out float distance) && distance <= maxDistance && distance < nearest)
                 {
                     nearest = distance;
-                    hitInfo = new RaycastHit { transform = box.transform, distance = distance };
+                    hitInfo = new RaycastHit { transform = box.transform };
                 }
             }
             return hitInfo.transform != null;

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
 
-        public int childCount => children.Count;
-
         public void SetParent(Transform newParent)
         {
             parentTransform?.children.Remove(this);

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): the state
 // of texts, images, canvas groups and buttons, and button events. Nothing is drawn. See README.md.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
