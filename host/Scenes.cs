@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,9 +38,9 @@ namespace Host
             return Obj(name, parent, localPosition, typeof(T)).GetComponent<T>();
         }
 
-        static GameObject Panel(string name, Transform parent, bool active)
+        static GameObject Panel(string name, Transform parent, bool active, params Type[] components)
         {
-            var go = new GameObject(name, typeof(RectTransform));
+            var go = new GameObject(name, components.Prepend(typeof(RectTransform)).ToArray());
             go.transform.parent = parent;
             go.SetActive(active);
             return go;
@@ -47,24 +48,17 @@ namespace Host
 
         static Text Label(string name, Transform parent, params Type[] more)
         {
-            var go = new GameObject(name, typeof(RectTransform), typeof(Text));
-            foreach (var type in more) go.AddComponent(type);
-            go.transform.parent = parent;
-            return go.GetComponent<Text>();
+            return Panel(name, parent, true, more.Prepend(typeof(Text)).ToArray()).GetComponent<Text>();
         }
 
         static Image Picture(string name, Transform parent, bool active = true)
         {
-            var go = new GameObject(name, typeof(RectTransform), typeof(Image));
-            go.transform.parent = parent;
-            go.SetActive(active);
-            return go.GetComponent<Image>();
+            return Panel(name, parent, active, typeof(Image)).GetComponent<Image>();
         }
 
         static Button Button(string name, Transform parent, float y = 0f, Action onClick = null, bool check = false)
         {
-            var go = new GameObject(name, typeof(RectTransform), typeof(Button));
-            go.transform.parent = parent;
+            var go = Panel(name, parent, true, typeof(Button));
             ((RectTransform)go.transform).anchoredPosition3D = new Vector3(0f, y, 0f);
             if (check) Picture("Check", go.transform);
             Label("Text", go.transform);
