@@ -172,7 +172,8 @@ namespace Host
             screen.WriteLine($"buttons: {string.Join(", ", buttons)}");
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
             {
-                string label = text.GetComponentInParent<Button>() is Button b && text.transform.parent == b.transform ? b.name : text.name;
+                Transform parent = text.transform.parent;
+                string label = parent != null && parent.GetComponent<Button>() != null ? parent.name : text.name;
                 screen.WriteLine($"text {label}: {text.text.Replace("\n", " / ")}");
             }
             foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.enabled && i.fillAmount < 1f))
