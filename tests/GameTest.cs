@@ -23,7 +23,6 @@ namespace Tests
 
         protected GameTest()
         {
-            Directory.CreateDirectory(DataPath);
             Application.persistentDataPath = DataPath;
             CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             Console.SetOut(output);
@@ -35,11 +34,11 @@ namespace Tests
             Time.Reset();
             Console.SetOut(console);
             Game.Out = console;
-            Directory.Delete(DataPath, true);
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
             Assert.DoesNotContain("Exception", output.ToString());
         }
 
-        protected string SavePath => Path.Combine(DataPath, "saveddata.data");
+        protected string SavePath => Path.Combine(Application.persistentDataPath, "saveddata.data");
 
         protected void Save(int index, bool finished = false)
         {

@@ -14,6 +14,7 @@ namespace Tests
         static bool FloorShown(int floor) => Obj($"Floor{floor}Mesh").GetComponent<MeshRenderer>().enabled;
 
         static float Yaw => Player.transform.eulerAngles.y;
+        static float Pitch => Player.Camera.localRotation.eulerAngles.x;
 
         static SingleDoor Door(string name) => Obj(name).GetComponent<SingleDoor>();
 
@@ -128,10 +129,11 @@ namespace Tests
             Run("key Q 1");
             AssertNear(320f, Yaw, 0.5f);
 
-            Run("key R 3");
-            AssertNear(0.35f, Player.Camera.localRotation.x, 0.01f);
-            Run("key T 6");
-            AssertNear(-0.35f, Player.Camera.localRotation.x, 0.01f);
+            // Held at a limit, the tilt stays there.
+            Run("key R 14");
+            AssertNear(41f, Pitch, 1f);
+            Run("key T 14");
+            AssertNear(319f, Pitch, 1f);
         }
 
         [Fact]

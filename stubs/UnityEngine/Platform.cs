@@ -146,8 +146,17 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Host: where saves and preferences are kept; beside the program unless the host moves it.</summary>
-        public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
+        private static string dataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
+
+        /// <summary>
+        /// Host: where saves and preferences are kept; beside the program unless the host moves it. The
+        /// folder exists whenever it is read, as it does on a device.
+        /// </summary>
+        public static string persistentDataPath
+        {
+            get { return Directory.CreateDirectory(dataPath).FullName; }
+            set { dataPath = value; }
+        }
 
         /// <summary>Host: the device the game runs on.</summary>
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
@@ -198,7 +207,6 @@ namespace UnityEngine
         {
             var prefs = Read();
             prefs[key] = value;
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs));
         }
     }

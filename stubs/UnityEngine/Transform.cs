@@ -16,7 +16,18 @@ namespace UnityEngine
         private Transform parentTransform;
 
         public Vector3 localPosition = Vector3.zero;
-        public Quaternion localRotation = Quaternion.identity;
+        private Quaternion storedRotation = Quaternion.identity;
+
+        /// <summary>Stored normalized, as the engine stores every rotation assigned to it.</summary>
+        public Quaternion localRotation
+        {
+            get { return storedRotation; }
+            set
+            {
+                float length = Mathf.Sqrt(value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w);
+                storedRotation = new Quaternion(value.x / length, value.y / length, value.z / length, value.w / length);
+            }
+        }
 
         public Transform parent
         {
