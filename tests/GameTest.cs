@@ -34,7 +34,7 @@ namespace Tests
             Time.Reset();
             Console.SetOut(console);
             Game.Out = console;
-            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+            Directory.Delete(DataPath, true);
             Assert.DoesNotContain("Exception", output.ToString());
         }
 
