@@ -182,7 +182,7 @@ namespace Host
             }
             foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying))
             {
-                screen.WriteLine($"playing {source.name}: {source.clip.name}");
+                screen.WriteLine(FormattableString.Invariant($"playing {source.name}: {source.clip.name} volume {source.volume:F2}"));
             }
             if (UnityEngine.Object.FindObjectOfType<Player>() is Player player)
             {

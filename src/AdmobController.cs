@@ -38,6 +38,7 @@ public class AdmobController : MonoBehaviour
 
     void OnDestroy() {
         EventManager.GamePaused -= ShowInterstitial;
+        interstitial.Destroy();
     }
 
     void OnInterstitialClosed(object sender, System.EventArgs args) {

@@ -17,7 +17,7 @@ public class AxeTrigger : AbstractActionTrigger
 
     #region UnityMethods
     /// <summary>
-    /// IsWorks reads player, which is only found after this two-second wait.
+    /// IsWorks reads player, which is only found after this two-second wait; until then it fails.
     /// </summary>
     private IEnumerator Start()
     {
@@ -49,7 +49,7 @@ public class AxeTrigger : AbstractActionTrigger
     /// </summary>
     protected override bool IsWorks()
     {
-        return player.Transform.eulerAngles.y > 230 && player.Transform.eulerAngles.y < 310;
+        return player != null && player.Transform.eulerAngles.y > 230 && player.Transform.eulerAngles.y < 310;
     }
     #endregion
 }

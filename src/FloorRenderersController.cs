@@ -42,6 +42,7 @@ public class FloorRenderersController : MonoBehaviour
 		if (instance != null)
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 		instance = this;

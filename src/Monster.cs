@@ -132,6 +132,7 @@ public class Monster : MonoBehaviour
     {
         SetActiveNavmeshAgent(false);
         SetAnimation(AnimationType.STAND_NO_MOVE);
+        StopCoroutine("StepsSoundCoroutine");
     }
 
     private void Initialize()

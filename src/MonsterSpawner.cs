@@ -73,8 +73,11 @@ public class MonsterSpawner : MonoBehaviour
         isMonsterEnabled = false;
         monsterPrefab = null;
         isStandartMonsterEnabled = false;
-        monster.PlayerOutOfSight -= OnPlayerOutOfMonsterVision;
-        monster.PlayerInOfSight -= OnPlayerInMonsterVision;
+        if (monster != null)
+        {
+            monster.PlayerOutOfSight -= OnPlayerOutOfMonsterVision;
+            monster.PlayerInOfSight -= OnPlayerInMonsterVision;
+        }
         EventManager.PlayerEnteredFinalRoomCorridor -= Destroy;
         EventManager.PlayerUsedMonsterTrigger -= OnPlayerUseMonsterCallTrigger;
     }

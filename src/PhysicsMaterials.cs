@@ -14,13 +14,11 @@ public class PhysicsMaterials : MonoBehaviour
         
         foreach (GameObject obj in objects)
         {
-            Collider col = obj.GetComponent<Collider>();
-            if (col == null)
+            foreach (Collider col in obj.GetComponents<Collider>())
             {
-                continue;
+                // A shared material is assigned here, so no per-collider copy is made.
+                col.sharedMaterial = EnvironmentMaterial;
             }
-            // A shared material is assigned here, so no per-collider copy is made.
-            col.sharedMaterial = EnvironmentMaterial;
         } 
     }
 }

@@ -146,6 +146,9 @@ public class PlayerAudioSystem : MonoBehaviour
 
 	public void FromMainToMonsterTheme()
 	{
+		// A fade back to the main theme may still be running and would silence the new monster
+		// music, so it is stopped by name first.
+		StopCoroutine("FromMonsterToMainThemeCoroutine");
 		StartCoroutine(FromMainToMonsterThemeCororutine());
 	}
 
@@ -186,7 +189,7 @@ public class PlayerAudioSystem : MonoBehaviour
 
 	public void FromMonsterToMainTheme()
 	{
-		StartCoroutine(FromMonsterToMainThemeCoroutine());
+		StartCoroutine("FromMonsterToMainThemeCoroutine");
 	}
 
 

@@ -207,8 +207,9 @@ public class SingleDoor : BaseDoor
             yield return null;
         }
 
-        // The loop may stop just short of the target because t stays below 1, so the last frame
-        // can be a little off the end rotation.
+        // The loop stops just short of the target because t stays below 1, so the end rotation is
+        // set here.
+        DoorPivot.localRotation = transitionInfo.endRotation;
         State = transitionInfo.finishState;
 
         if (State == STATE.Closed)

@@ -76,6 +76,9 @@ namespace Tests
             Assert.Equal(new Vector3(0f, -20f, 0f), Monster.transform.position);
             Assert.Contains("ambient_02", Sounds());
             Assert.Contains("playing AmbientSource: ambient_02", Game.Show());
+
+            Run("wait 1", "enter MonsterCallTrigger2", "wait 3");
+            Assert.Contains("playing MonsterThemeSource: monster_track volume 0.85", Game.Show());
         }
 
         [Fact]
