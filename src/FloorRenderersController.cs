@@ -66,7 +66,7 @@ public class FloorRenderersController : MonoBehaviour
 
 		for (byte i = 0; i <= 3; i++)
 		{
-			var tempList = new List<MeshRenderer>();
+			var floorRendererList = new List<MeshRenderer>();
 
 			foreach (var parent in FloorRenderersData[i].RenderersParents)
 			{
@@ -74,13 +74,13 @@ public class FloorRenderersController : MonoBehaviour
 
 				foreach (var renderer in renderers)
 				{
-					tempList.Add(renderer);
+					floorRendererList.Add(renderer);
 				}
 			}
 
 			// A parent listed under two floors puts its renderers in both arrays, so the later
 			// call to EnableFloor or DisableFloor wins.
-			renderersByFloor.Add(i, tempList.ToArray());
+			renderersByFloor.Add(i, floorRendererList.ToArray());
 		}
 
 		EventManager.StartFloorDetected += StartFloorEnabling;

@@ -10,14 +10,14 @@ public class LinearMonsterTrigger : MonoBehaviour
     public Vector3 StartPoint;
     public Vector3 TargetPoint;
 
-    public static event Action LinearMosnterTriggerActivated;
+    public static event Action LinearMonsterTriggerActivated;
     /// <summary>
     /// Fires the static event, starts the monster, then destroys the sibling triggers and itself so
     /// the appearance happens only once.
     /// </summary>
     public void Activate()
     {
-        LinearMosnterTriggerActivated?.Invoke();
+        LinearMonsterTriggerActivated?.Invoke();
         LinearMonster.Activate(StartPoint, TargetPoint);
         // Throws if RelativeTriggers is left null.
         foreach (var trigger in RelativeTriggers)

@@ -196,7 +196,7 @@ public class Monster : MonoBehaviour
         SetAnimation(AnimationType.ATTACK);
         SetActiveNavmeshAgent(false);
         // Stopped by name, so it has to have been started by name as well, which
-        // StartStepsSoundCorotuine does.
+        // StartStepsSoundCoroutine does.
         StopCoroutine("StepsSoundCoroutine");
     }
 
@@ -204,10 +204,10 @@ public class Monster : MonoBehaviour
     {
         SetAnimation(AnimationType.WALK);
         SetActiveNavmeshAgent(true);
-        StartStepsSoundCorotuine();
+        StartStepsSoundCoroutine();
     }
 
-    public void StartStepsSoundCorotuine()
+    public void StartStepsSoundCoroutine()
     {
         StartCoroutine("StepsSoundCoroutine");
     }

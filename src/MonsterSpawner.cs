@@ -108,7 +108,7 @@ public class MonsterSpawner : MonoBehaviour
         PlayerAudioSystem.Instance.FromMainToMonsterTheme();
         PlayerAudioSystem.Instance.PlaySoundVoiceMonster();
 
-        monster.StartStepsSoundCorotuine();
+        monster.StartStepsSoundCoroutine();
     }
 
     private void OnPlayerOutOfMonsterVision()

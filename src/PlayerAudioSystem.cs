@@ -56,7 +56,7 @@ public class PlayerAudioSystem : MonoBehaviour
 	
 		EventManager.PlayerDeath += OnPlayerDeath;
 		EventManager.PlayerEnteredFinalRoomCorridor += OnPlayerEnteredFinalRoomCorridor;
-		LinearMonsterTrigger.LinearMosnterTriggerActivated += PlayLinearMosnterTriggerActivationSound;
+		LinearMonsterTrigger.LinearMonsterTriggerActivated += PlayLinearMonsterTriggerActivationSound;
 		EventManager.PlayerHadSeenNote += OnPlayerSeenNote;
 		EventManager.ScreamerOneShotRequest += PlayOneShotScreamerSound;
 	}
@@ -66,7 +66,7 @@ public class PlayerAudioSystem : MonoBehaviour
 		CurrentSource.Stop();
 	}
 
-	private void PlayLinearMosnterTriggerActivationSound()
+	private void PlayLinearMonsterTriggerActivationSound()
 	{
 		PlayOneShot(oneShotSoundForLinearMonster, 0.5f, 1f);
 	}
@@ -86,7 +86,7 @@ public class PlayerAudioSystem : MonoBehaviour
 	{
 		EventManager.PlayerDeath 					 -= OnPlayerDeath;
 		EventManager.PlayerEnteredFinalRoomCorridor  -= OnPlayerEnteredFinalRoomCorridor;
-		LinearMonsterTrigger.LinearMosnterTriggerActivated -= PlayLinearMosnterTriggerActivationSound;
+		LinearMonsterTrigger.LinearMonsterTriggerActivated -= PlayLinearMonsterTriggerActivationSound;
 		EventManager.PlayerHadSeenNote 				 -= OnPlayerSeenNote;
 		EventManager.ScreamerOneShotRequest 		 -= PlayOneShotScreamerSound;
 	}
@@ -149,10 +149,10 @@ public class PlayerAudioSystem : MonoBehaviour
 		// A fade back to the main theme may still be running and would silence the new monster
 		// music, so it is stopped by name first.
 		StopCoroutine("FromMonsterToMainThemeCoroutine");
-		StartCoroutine(FromMainToMonsterThemeCororutine());
+		StartCoroutine(FromMainToMonsterThemeCoroutine());
 	}
 
-	private System.Collections.IEnumerator FromMainToMonsterThemeCororutine()
+	private System.Collections.IEnumerator FromMainToMonsterThemeCoroutine()
 	{
 		AmbientSource.Stop();
 
