@@ -21,10 +21,10 @@ public class CameraShaking : MonoBehaviour
 
         //Set up-down shift positions for camera
         upLimit = new GameObject("upLimit").transform;
-        upLimit.transform.parent = cachedTransform.parent;
+        upLimit.parent = cachedTransform.parent;
         upLimit.localPosition = idlePosition + new Vector3(0f, 0.07f, 0f);
         downLimit = new GameObject("downLimit").transform;
-        downLimit.transform.parent = cachedTransform.parent;
+        downLimit.parent = cachedTransform.parent;
         downLimit.localPosition = idlePosition + new Vector3(0f, -0.07f, 0f);
         currentTargetLimit = downLimit;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class EditorInitializer : MonoBehaviour
 {
-    public EditorInitializer() { }
-
 	/// <summary>
 	/// Creates the save/load and localization singletons only when none exists yet, so a scene
 	/// started directly still has both.

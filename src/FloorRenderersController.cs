@@ -10,7 +10,7 @@ public class FloorRenderersController : MonoBehaviour
 {
 	private static FloorRenderersController instance = null;
 
-	public FloorRenderersController.FloorRenderers[] FloorRenderersData;
+	public FloorRenderers[] FloorRenderersData;
 	private Dictionary<int, MeshRenderer[]> renderersByFloor;
 
 	public FloorRenderersTrigger[] FloorTriggers;

@@ -48,7 +48,7 @@ public class Settings : MonoBehaviour {
 
     void OnDisable()
     {
-        LanguageHeader.GetComponent<Text>().text = string.Empty;
+        LanguageHeader.text = string.Empty;
         Back.GetComponentInChildren<Text>().text = string.Empty;
     }
 
@@ -120,7 +120,7 @@ public class Settings : MonoBehaviour {
 
     void UpdateUIControls()
     {
-        LanguageHeader.GetComponent<Text>().text = (string)LocalizatonManager.Instance.LocalizedTexts["language"] + ":";
+        LanguageHeader.text = (string)LocalizatonManager.Instance.LocalizedTexts["language"] + ":";
         Back.GetComponentInChildren<Text>().text = (string)LocalizatonManager.Instance.LocalizedTexts["back"];
     }
 }

@@ -69,7 +69,7 @@ public class SingleDoor : BaseDoor
 
         closingTransitionInfo = new DoorTransitionInfo()
         {
-            endRotation = Quaternion.Euler(new Vector3(0f, 0, 0)),
+            endRotation = Quaternion.Euler(Vector3.zero),
             finishState = STATE.Closed,
         };
 

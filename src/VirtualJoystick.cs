@@ -88,7 +88,7 @@ public class VirtualJoystick : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 			pos.x = (pos.x / backgroundJoystickImage.rectTransform.sizeDelta.x);
 			pos.y = (pos.y / backgroundJoystickImage.rectTransform.sizeDelta.y);
 
-			inputVector = new Vector3(pos.x * 2 + 0, 0, pos.y * 2 - 0);
+			inputVector = new Vector3(pos.x * 2, 0, pos.y * 2);
 			inputVector = (inputVector.magnitude > 1.0f) ? inputVector.normalized : inputVector;
 			// The pad moves at most a third of the background size away from the center.
 			joystickImage.rectTransform.anchoredPosition =
